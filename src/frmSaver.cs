@@ -251,7 +251,7 @@ namespace priviTra
 		  this.ShowInTaskbar = false;
 		  
 		  //grab regstry settings
-		  RegistryKey key=Registry.LocalMachine.OpenSubKey("SOFTWARE\\sebastianobnotix.com\\priviTra");
+		  RegistryKey key=Registry.LocalMachine.OpenSubKey("SOFTWARE\\makersite.example\\priviTra");
 		  if (key!=null)
 		  {
 			  try
@@ -405,7 +405,7 @@ namespace priviTra
 		  try
 		  {
 			  //sees if we want to show the source
-			  RegistryKey key=Registry.LocalMachine.OpenSubKey("SOFTWARE\\sebastianobnotix.com\\priviTra");
+			  RegistryKey key=Registry.LocalMachine.OpenSubKey("SOFTWARE\\makersite.example\\priviTra");
 			  if (key!=null)
 			  {			  
 				  //open file

@@ -1,0 +1,190 @@
+using System;
+using System.Collections;
+using System.Drawing;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using Microsoft.Win32;
+using NUnit.Framework;
+
+using elbeDor;
+
+namespace priviTra.Tests
+{
+	/// <summary>The jobs of priviTra, driven through its forms as the program opens them.</summary>
+	[TestFixture]
+	public class JobsTest
+	{
+		const string KeyName = "SOFTWARE\\makersite.example\\priviTra";
+		const string ErrorLine = "ERROR LOADING TEXT LINES.... Check your Options settings or try reinstalling.";
+
+		static ArrayList formsBefore;
+		static ArrayList dialogs = new ArrayList();
+		static Timer dismisser;
+
+		[SetUp]
+		public void ClearSettings()
+		{
+			Registry.LocalMachine.DeleteSubKeyTree("SOFTWARE\\makersite.example", false);
+			dialogs.Clear();
+		}
+
+		[TearDown]
+		public void CloseForms()
+		{
+			if (dismisser != null)
+				dismisser.Stop();
+			foreach (Form form in new ArrayList(Application.OpenForms))
+				form.Dispose();
+		}
+
+		static object Get(object o, string field)
+		{
+			return o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
+		}
+
+		static void Call(object o, string method)
+		{
+			o.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(o, new object[] { null, null });
+		}
+
+		/// <summary>Raises an event on a control the way a user's input does, through its handlers.</summary>
+		static void Raise(object control, string onEvent, EventArgs e)
+		{
+			typeof(Control).GetMethod(onEvent, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { e });
+		}
+
+		static void Pump(int milliseconds)
+		{
+			DateTime end = DateTime.Now.AddMilliseconds(milliseconds);
+			while (DateTime.Now < end)
+			{
+				Application.DoEvents();
+				System.Threading.Thread.Sleep(10);
+			}
+		}
+
+		/// <summary>Closes the next form that opens (a message box or a common dialog, from inside
+		/// its modal loop) and records its caption.</summary>
+		static void DismissNextDialog()
+		{
+			formsBefore = new ArrayList(Application.OpenForms);
+			dismisser = new Timer();
+			dismisser.Interval = 300;
+			dismisser.Tick += new EventHandler(dismisser_Tick);
+			dismisser.Start();
+		}
+
+		static void dismisser_Tick(object sender, EventArgs e)
+		{
+			foreach (Form form in Application.OpenForms)
+				if (!formsBefore.Contains(form))
+				{
+					dismisser.Stop();
+					dialogs.Add(form.Text);
+					form.Close();
+					return;
+				}
+		}
+
+		static frmOptions ShowOptions()
+		{
+			frmOptions options = new frmOptions();
+			options.Show();
+			Pump(1000);
+			return options;
+		}
+
+		static frmSaver ShowSaver()
+		{
+			frmSaver saver = new frmSaver();
+			saver.Show();
+			return saver;
+		}
+
+		[Test]
+		public void SaverScrollsTheSavedAlternateFile()
+		{
+			string file = Path.GetTempFileName();
+			File.WriteAllLines(file, new string[] { "one", "two", "three" });
+			RegistryKey key = Registry.LocalMachine.CreateSubKey(KeyName);
+			key.SetValue("ScrollSpeed", 12);
+			key.SetValue("ShowSource", false);
+			key.SetValue("AltText", file);
+			key.SetValue("DisplayFooter", false);
+
+			frmSaver saver = new frmSaver();
+			Timer timer = (Timer)Get(saver, "timerScroll");
+			Assert.AreEqual(400, timer.Interval);
+			timer.Stop();
+			saver.Show();
+			File.Delete(file);
+
+			Assert.AreEqual(0.8, saver.Opacity, 0.01);
+			Assert.IsFalse(((Label)Get(saver, "lblDateTime")).Visible);
+			dynamicLabel labels = (dynamicLabel)Get(saver, "dynamicLabels");
+			Assert.AreEqual(Screen.PrimaryScreen.Bounds.Height / 16, labels.Count);
+			Assert.AreEqual(16, labels[1].Top - labels[0].Top);
+			Label last = labels[labels.Count - 1];
+			foreach (string line in new string[] { "one", "two", "three", "", "", "one" })
+			{
+				Call(saver, "timerScroll_Tick");
+				Assert.AreEqual(line, last.Text);
+			}
+			Assert.AreEqual("", labels[labels.Count - 2].Text);
+		}
+
+		[Test]
+		public void SaverFooterSitsAtTheBottomRight()
+		{
+			frmSaver saver = ShowSaver();
+			Rectangle screen = Screen.PrimaryScreen.Bounds;
+			Label date = (Label)Get(saver, "lblDateTime");
+			Label overline = (Label)Get(saver, "lblOverline");
+			Label brasafen = (Label)Get(saver, "lblBrasafen");
+			Label obnotix = (Label)Get(saver, "lblObnotix");
+			Label com = (Label)Get(saver, "lblCom");
+			Assert.IsTrue(date.Visible && overline.Visible && brasafen.Visible && obnotix.Visible && com.Visible);
+			Assert.AreEqual(new Rectangle(0, screen.Height - 16, screen.Width, 16), date.Bounds);
+			Assert.AreEqual(new Rectangle(0, screen.Height - 16, screen.Width, 1), overline.Bounds);
+			StringAssert.StartsWith(DateTime.Today.ToLongDateString() + ", ", date.Text);
+			Assert.AreEqual(screen.Height, com.Bottom);
+			Assert.IsTrue(brasafen.Left < obnotix.Left && obnotix.Left < com.Left && com.Left < screen.Width);
+		}
+
+		[Test]
+		public void SaverClosesOnKeyClickOrMoveOfMoreThanTenPixels()
+		{
+			frmSaver saver = ShowSaver();
+			Label label = ((dynamicLabel)Get(saver, "dynamicLabels"))[0];
+			MouseEventArgs move = new MouseEventArgs(MouseButtons.None, 0, 0, 0, 0);
+			Cursor.Position = new Point(100, 100);
+			Raise(label, "OnMouseMove", move);
+			Cursor.Position = new Point(110, 90);
+			Raise(label, "OnMouseMove", move);
+			Assert.IsFalse(saver.IsDisposed);
+			Cursor.Position = new Point(100, 111);
+			Raise(label, "OnMouseMove", move);
+			Assert.IsTrue(saver.IsDisposed);
+
+			saver = ShowSaver();
+			Raise(((dynamicLabel)Get(saver, "dynamicLabels"))[0], "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
+			Assert.IsTrue(saver.IsDisposed);
+
+			saver = ShowSaver();
+			Raise(saver, "OnKeyDown", new KeyEventArgs(Keys.Space));
+			Assert.IsTrue(saver.IsDisposed);
+		}
+
+		[Test]
+		public void PreviewDoesNothingAndAnUnknownArgumentShowsAnError()
+		{
+			MethodInfo main = typeof(priviTra).GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic);
+			DismissNextDialog();
+			main.Invoke(null, new object[] { new string[] { "/p" } });
+			Assert.AreEqual(0, dialogs.Count);
+			main.Invoke(null, new object[] { new string[] { "/x" } });
+			CollectionAssert.AreEqual(new string[] { "priviTra Error" }, dialogs);
+		}
+	}
+}
