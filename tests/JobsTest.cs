@@ -177,6 +177,109 @@ namespace priviTra.Tests
 		}
 
 		[Test]
+		public void OptionsLoadApplyAndResetMeetTheSaverThroughTheRegistry()
+		{
+			frmOptions options = ShowOptions();
+			HScrollBar speed = (HScrollBar)Get(options, "hScrollSpeed");
+			CheckBox source = (CheckBox)Get(options, "chkShowSource");
+			CheckBox footer = (CheckBox)Get(options, "chkDisplayFooter");
+			TextBox file = (TextBox)Get(options, "txtAltSourceFile");
+			Button apply = (Button)Get(options, "btnApply");
+			Assert.AreEqual(1.0, options.Opacity, 0.01);
+			Assert.AreEqual(10, speed.Value);
+			Assert.IsTrue(source.Checked && footer.Checked);
+			Assert.AreEqual(Color.Lime.ToArgb(), ((Label)Get(options, "lblTextColourSample")).ForeColor.ToArgb());
+			Assert.AreEqual(80, ((HScrollBar)Get(options, "hScrollOpacity")).Value);
+			Assert.IsFalse(apply.Enabled);
+			ListBox license = (ListBox)Get(options, "listBoxLicense");
+			Assert.IsTrue(license.Items.Contains(Environment.UserName) && license.Items.Contains(Environment.UserDomainName));
+
+			footer.Checked = false;
+			Assert.IsTrue(apply.Enabled);
+			source.Checked = false;
+			file.Text = "other.txt";
+			speed.Value = 12;
+			Call(options, "btnApply_Click");
+			Assert.IsFalse(apply.Enabled);
+			RegistryKey key = Registry.LocalMachine.OpenSubKey(KeyName);
+			Assert.AreEqual("12 False other.txt " + Color.Lime.ToArgb() + " 80 False", key.GetValue("ScrollSpeed") + " " + key.GetValue("ShowSource") + " " + key.GetValue("AltText") + " " + key.GetValue("TextColour") + " " + key.GetValue("Opacity") + " " + key.GetValue("DisplayFooter"));
+
+			options = ShowOptions();
+			footer = (CheckBox)Get(options, "chkDisplayFooter");
+			Assert.AreEqual(12, ((HScrollBar)Get(options, "hScrollSpeed")).Value);
+			Assert.IsFalse(footer.Checked || ((CheckBox)Get(options, "chkShowSource")).Checked);
+			Assert.AreEqual("other.txt", ((TextBox)Get(options, "txtAltSourceFile")).Text);
+			Assert.IsFalse(((Label)Get(ShowSaver(), "lblDateTime")).Visible);
+
+			Call(options, "btnDefaults_Click");
+			Assert.IsTrue(footer.Checked);
+			Assert.IsFalse(((Button)Get(options, "btnApply")).Enabled);
+			key = Registry.LocalMachine.OpenSubKey(KeyName);
+			Assert.AreEqual("10 True True", key.GetValue("ScrollSpeed") + " " + key.GetValue("ShowSource") + " " + key.GetValue("DisplayFooter"));
+		}
+
+		[Test]
+		public void OkAsksToSaveUnsavedChangesThenFadesOutAndCloses()
+		{
+			frmOptions options = ShowOptions();
+			((CheckBox)Get(options, "chkDisplayFooter")).Checked = false;
+			DismissNextDialog();
+			Raise(Get(options, "btnOK"), "OnClick", EventArgs.Empty);
+			CollectionAssert.AreEqual(new string[] { "priviTra Warning" }, dialogs);
+			Assert.IsNull(Registry.LocalMachine.OpenSubKey(KeyName));
+			Pump(1000);
+			Assert.IsTrue(options.IsDisposed);
+		}
+
+		[Test]
+		public void BrowseIsEnabledWithoutTheSourceAndCancelKeepsThePath()
+		{
+			frmOptions options = ShowOptions();
+			PictureBox browse = (PictureBox)Get(options, "btnSource");
+			TextBox file = (TextBox)Get(options, "txtAltSourceFile");
+			Assert.IsFalse(browse.Enabled);
+			((CheckBox)Get(options, "chkShowSource")).Checked = false;
+			Assert.IsTrue(browse.Enabled && file.Enabled);
+			file.Text = "old.txt";
+			DismissNextDialog();
+			Raise(browse, "OnClick", EventArgs.Empty);
+			CollectionAssert.AreEqual(new string[] { "Select Source File" }, dialogs);
+			Assert.AreEqual("old.txt", file.Text);
+		}
+
+		[Test]
+		public void ColourDialogStartsFromTheSampleColour()
+		{
+			frmOptions options = ShowOptions();
+			Label sample = (Label)Get(options, "lblTextColourSample");
+			sample.ForeColor = Color.Red;
+			DismissNextDialog();
+			Raise(Get(options, "btnColour"), "OnClick", EventArgs.Empty);
+			Assert.AreEqual(1, dialogs.Count);
+			Assert.AreEqual(Color.Red.ToArgb(), sample.ForeColor.ToArgb());
+			Assert.IsTrue(((Button)Get(options, "btnApply")).Enabled);
+		}
+
+		[Test]
+		public void SystemInfoWarnsWhenMsinfo32CannotStartAndTheHomePageLinkIgnoresFailure()
+		{
+			frmOptions options = ShowOptions();
+			string path = Environment.GetEnvironmentVariable("PATH");
+			Environment.SetEnvironmentVariable("PATH", "");
+			try
+			{
+				DismissNextDialog();
+				Raise(Get(options, "btnSysInfo"), "OnClick", EventArgs.Empty);
+				CollectionAssert.AreEqual(new string[] { "priviTra Warning" }, dialogs);
+				Call(options, "linkLabelHomePage_LinkClicked");
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("PATH", path);
+			}
+		}
+
+		[Test]
 		public void PreviewDoesNothingAndAnUnknownArgumentShowsAnError()
 		{
 			MethodInfo main = typeof(priviTra).GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic);
