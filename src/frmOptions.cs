@@ -814,6 +814,7 @@ namespace priviTra
 			k.SetValue("TextColour", this.lblTextColourSample.ForeColor.ToArgb());
 			k.SetValue("Opacity", this.hScrollOpacity.Value);
 			k.SetValue("DisplayFooter", this.chkDisplayFooter.Checked);
+			k.SetValue("SupportBitFile", Path.Combine(Path.GetDirectoryName(typeof(frmOptions).Assembly.Location), "frmSaver.cs"));
 
 			// This runs after the writes so the comparison points hold exactly what was just
 			// saved.

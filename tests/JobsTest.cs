@@ -135,6 +135,22 @@ namespace priviTra.Tests
 		}
 
 		[Test]
+		public void SaverShowsTheBundledSourceOrTheErrorLine()
+		{
+			Call(ShowOptions(), "btnApply_Click");
+			string[] source = File.ReadAllLines(Path.Combine(Path.GetDirectoryName(typeof(frmSaver).Assembly.Location), "frmSaver.cs"));
+			ListBox list = (ListBox)Get(new frmSaver(), "lstSourceCode");
+			ArrayList expected = new ArrayList(source);
+			expected.Add("");
+			expected.Add("");
+			CollectionAssert.AreEqual(expected, list.Items);
+
+			Registry.LocalMachine.CreateSubKey(KeyName).SetValue("SupportBitFile", "missing/frmSaver.cs");
+			list = (ListBox)Get(new frmSaver(), "lstSourceCode");
+			CollectionAssert.AreEqual(new string[] { ErrorLine, "", "" }, list.Items);
+		}
+
+		[Test]
 		public void SaverFooterSitsAtTheBottomRight()
 		{
 			frmSaver saver = ShowSaver();
