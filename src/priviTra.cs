@@ -12,7 +12,9 @@ namespace priviTra
 			if (args.Length > 0)
 			{
 				//make sure lowercase for correct matching of commandline parameter
-				string arg = args[0].ToLower(CultureInfo.InvariantCulture).Trim().Substring(0, 2);
+				string arg = args[0].ToLower(CultureInfo.InvariantCulture).Trim();
+				if(arg.Length > 2)
+					arg = arg.Substring(0, 2);
 				switch (arg)
 				{
 						//setup, run options dialog

@@ -303,7 +303,9 @@ namespace priviTra.Tests
 			main.Invoke(null, new object[] { new string[] { "/p" } });
 			Assert.AreEqual(0, dialogs.Count);
 			main.Invoke(null, new object[] { new string[] { "/x" } });
-			CollectionAssert.AreEqual(new string[] { "priviTra Error" }, dialogs);
+			DismissNextDialog();
+			main.Invoke(null, new object[] { new string[] { "x" } });
+			CollectionAssert.AreEqual(new string[] { "priviTra Error", "priviTra Error" }, dialogs);
 		}
 	}
 }
