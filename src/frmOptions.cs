@@ -785,6 +785,7 @@ namespace priviTra
 				// Same rule as ShowSource: a footer value that is missing or anything other than
 				// "False" shows the footer.
 				this.chkDisplayFooter.Checked = ((k.GetValue("DisplayFooter") == null || k.GetValue("DisplayFooter").ToString() != "False"));
+				k.Close();
 			}
 
 			// The file box and browse button are usable only when the built-in source is not
@@ -815,6 +816,7 @@ namespace priviTra
 			k.SetValue("Opacity", this.hScrollOpacity.Value);
 			k.SetValue("DisplayFooter", this.chkDisplayFooter.Checked);
 			k.SetValue("SupportBitFile", Path.Combine(Path.GetDirectoryName(typeof(frmOptions).Assembly.Location), "frmSaver.cs"));
+			k.Close();
 
 			// This runs after the writes so the comparison points hold exactly what was just
 			// saved.

@@ -299,6 +299,7 @@ namespace priviTra
 
 			  Reg_chkDisplayFooter = (key.GetValue("DisplayFooter") == null || key.GetValue("DisplayFooter").ToString() != "False");
 
+			  key.Close();
 		  }
 		  else
 		  {
@@ -405,7 +406,7 @@ namespace priviTra
 		  try
 		  {
 			  //sees if we want to show the source
-			  RegistryKey key=Registry.LocalMachine.OpenSubKey("SOFTWARE\\makersite.example\\priviTra");
+			  using(RegistryKey key=Registry.LocalMachine.OpenSubKey("SOFTWARE\\makersite.example\\priviTra"))
 			  if (key!=null)
 			  {			  
 				  //open file

@@ -219,6 +219,9 @@ namespace priviTra.Tests
 			Assert.IsFalse(apply.Enabled);
 			RegistryKey key = Registry.LocalMachine.OpenSubKey(KeyName);
 			Assert.AreEqual("12 False other.txt " + Color.Lime.ToArgb() + " 80 False", key.GetValue("ScrollSpeed") + " " + key.GetValue("ShowSource") + " " + key.GetValue("AltText") + " " + key.GetValue("TextColour") + " " + key.GetValue("Opacity") + " " + key.GetValue("DisplayFooter"));
+			// The saver runs in another process, so the saved key must already be in Mono's registry files.
+			string[] stored = Directory.GetFiles(Environment.GetEnvironmentVariable("MONO_REGISTRY_PATH"), "values.xml", SearchOption.AllDirectories);
+			Assert.IsTrue(stored.Length == 1 && File.ReadAllText(stored[0]).IndexOf("other.txt") >= 0);
 
 			options = ShowOptions();
 			footer = (CheckBox)Get(options, "chkDisplayFooter");
