@@ -518,8 +518,8 @@ namespace priviTra
 			this.btnSource.Image = this.imglstbtnSource.Images[0];
 			this.btnColour.Image = this.imglstbtnSource.Images[3];
             			
-			this.listBoxLicense.Items.Add(System.Environment.UserName.ToString());
-			this.listBoxLicense.Items.Add(System.Environment.UserDomainName.ToString());
+			this.listBoxLicense.Items.Add(System.Environment.UserName);
+			this.listBoxLicense.Items.Add(System.Environment.UserDomainName);
 			this.listBoxLicense.Items.Add("Serial number: XXXXXX-XXXXXXXX-XXXXX-X");
 			
 			// Options load before the fade begins, so the form never shows the designer defaults.

@@ -346,7 +346,7 @@ namespace priviTra
 				  {
 					  String line;
 					  while ((line = sr.ReadLine()) != null) 
-						  lstSourceCode.Items.Add(line.ToString());
+						  lstSourceCode.Items.Add(line);
 				  }
 			  } 
 			  catch
@@ -414,7 +414,7 @@ namespace priviTra
 				  {
 					  String line;
 					  while ((line = sr.ReadLine()) != null) 
-						  lstSourceCode.Items.Add(line.ToString());
+						  lstSourceCode.Items.Add(line);
 				  }
 			  }
 		  } 
