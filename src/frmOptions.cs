@@ -15,7 +15,7 @@ namespace priviTra
 		private System.Windows.Forms.Timer timerFadeIn;
 		private System.Windows.Forms.Timer timerFadeOut;
 		private System.Windows.Forms.ColorDialog colorDialog;
-		private System.Windows.Forms.GroupBox groupBox;
+		private System.Windows.Forms.GroupBox groupBoxAbout;
 		private System.Windows.Forms.Label lblLicensed;
 		private System.Windows.Forms.ListBox listBoxLicense;
 		private System.Windows.Forms.PictureBox pictureBoxIcon;
@@ -24,11 +24,11 @@ namespace priviTra
 		private System.Windows.Forms.Label lblCopyright;
 		private System.Windows.Forms.Label lblVersion;
 		private System.Windows.Forms.Label lblAboutTitle;
-		private System.Windows.Forms.GroupBox groupBoxb;
+		private System.Windows.Forms.GroupBox groupBoxWarning;
 		private System.Windows.Forms.Button btnSysInfo;
 		private System.Windows.Forms.Button btnOK;
 		private System.Windows.Forms.Label lblWarning;
-		private System.Windows.Forms.GroupBox groupBoxc;
+		private System.Windows.Forms.GroupBox groupBoxOptions;
 		private System.Windows.Forms.Label lblOpacity;
 		private System.Windows.Forms.Label lblTextColour;
 		private System.Windows.Forms.Label lblScrollSpeed;
@@ -96,7 +96,7 @@ namespace priviTra
 			this.timerFadeIn = new System.Windows.Forms.Timer(this.components);
 			this.timerFadeOut = new System.Windows.Forms.Timer(this.components);
 			this.colorDialog = new System.Windows.Forms.ColorDialog();
-			this.groupBox = new System.Windows.Forms.GroupBox();
+			this.groupBoxAbout = new System.Windows.Forms.GroupBox();
 			this.lblName = new System.Windows.Forms.Label();
 			this.lblLicensed = new System.Windows.Forms.Label();
 			this.listBoxLicense = new System.Windows.Forms.ListBox();
@@ -105,11 +105,11 @@ namespace priviTra
 			this.lblCopyright = new System.Windows.Forms.Label();
 			this.lblVersion = new System.Windows.Forms.Label();
 			this.lblAboutTitle = new System.Windows.Forms.Label();
-			this.groupBoxb = new System.Windows.Forms.GroupBox();
+			this.groupBoxWarning = new System.Windows.Forms.GroupBox();
 			this.btnSysInfo = new System.Windows.Forms.Button();
 			this.btnOK = new System.Windows.Forms.Button();
 			this.lblWarning = new System.Windows.Forms.Label();
-			this.groupBoxc = new System.Windows.Forms.GroupBox();
+			this.groupBoxOptions = new System.Windows.Forms.GroupBox();
 			this.chkDisplayFooter = new System.Windows.Forms.CheckBox();
 			this.lblTextColourSample = new System.Windows.Forms.Label();
 			this.lblAltSourceFile = new System.Windows.Forms.Label();
@@ -120,9 +120,9 @@ namespace priviTra
 			this.lblScrollSpeed = new System.Windows.Forms.Label();
 			this.imglstbtnSource = new System.Windows.Forms.ImageList(this.components);
 			this.openFileDialog = new System.Windows.Forms.OpenFileDialog();
-			this.groupBox.SuspendLayout();
-			this.groupBoxb.SuspendLayout();
-			this.groupBoxc.SuspendLayout();
+			this.groupBoxAbout.SuspendLayout();
+			this.groupBoxWarning.SuspendLayout();
+			this.groupBoxOptions.SuspendLayout();
 			this.SuspendLayout();
 			// 
 			// linkLabelHomePage
@@ -229,25 +229,25 @@ namespace priviTra
 			this.colorDialog.AnyColor = true;
 			this.colorDialog.Color = System.Drawing.Color.Lime;
 			// 
-			// groupBox
+			// groupBoxAbout
 			// 
-			this.groupBox.BackColor = System.Drawing.SystemColors.Control;
-			this.groupBox.Controls.Add(this.lblName);
-			this.groupBox.Controls.Add(this.lblLicensed);
-			this.groupBox.Controls.Add(this.listBoxLicense);
-			this.groupBox.Controls.Add(this.pictureBoxIcon);
-			this.groupBox.Controls.Add(this.linkLabelHomePage);
-			this.groupBox.Controls.Add(this.lblVisit);
-			this.groupBox.Controls.Add(this.lblCopyright);
-			this.groupBox.Controls.Add(this.lblVersion);
-			this.groupBox.Controls.Add(this.lblAboutTitle);
-			this.groupBox.FlatStyle = System.Windows.Forms.FlatStyle.System;
-			this.groupBox.Location = new System.Drawing.Point(180, 5);
-			this.groupBox.Name = "groupBox";
-			this.groupBox.Size = new System.Drawing.Size(340, 212);
-			this.groupBox.TabIndex = 4;
-			this.groupBox.TabStop = false;
-			this.groupBox.Text = " About ";
+			this.groupBoxAbout.BackColor = System.Drawing.SystemColors.Control;
+			this.groupBoxAbout.Controls.Add(this.lblName);
+			this.groupBoxAbout.Controls.Add(this.lblLicensed);
+			this.groupBoxAbout.Controls.Add(this.listBoxLicense);
+			this.groupBoxAbout.Controls.Add(this.pictureBoxIcon);
+			this.groupBoxAbout.Controls.Add(this.linkLabelHomePage);
+			this.groupBoxAbout.Controls.Add(this.lblVisit);
+			this.groupBoxAbout.Controls.Add(this.lblCopyright);
+			this.groupBoxAbout.Controls.Add(this.lblVersion);
+			this.groupBoxAbout.Controls.Add(this.lblAboutTitle);
+			this.groupBoxAbout.FlatStyle = System.Windows.Forms.FlatStyle.System;
+			this.groupBoxAbout.Location = new System.Drawing.Point(180, 5);
+			this.groupBoxAbout.Name = "groupBoxAbout";
+			this.groupBoxAbout.Size = new System.Drawing.Size(340, 212);
+			this.groupBoxAbout.TabIndex = 4;
+			this.groupBoxAbout.TabStop = false;
+			this.groupBoxAbout.Text = " About ";
 			// 
 			// lblName
 			// 
@@ -322,18 +322,18 @@ namespace priviTra
 			this.lblAboutTitle.Text = "makersite.example Screensavers";
 			this.lblAboutTitle.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
 			// 
-			// groupBoxb
+			// groupBoxWarning
 			// 
-			this.groupBoxb.BackColor = System.Drawing.SystemColors.Control;
-			this.groupBoxb.Controls.Add(this.btnSysInfo);
-			this.groupBoxb.Controls.Add(this.btnOK);
-			this.groupBoxb.Controls.Add(this.lblWarning);
-			this.groupBoxb.FlatStyle = System.Windows.Forms.FlatStyle.System;
-			this.groupBoxb.Location = new System.Drawing.Point(180, 220);
-			this.groupBoxb.Name = "groupBoxb";
-			this.groupBoxb.Size = new System.Drawing.Size(340, 110);
-			this.groupBoxb.TabIndex = 5;
-			this.groupBoxb.TabStop = false;
+			this.groupBoxWarning.BackColor = System.Drawing.SystemColors.Control;
+			this.groupBoxWarning.Controls.Add(this.btnSysInfo);
+			this.groupBoxWarning.Controls.Add(this.btnOK);
+			this.groupBoxWarning.Controls.Add(this.lblWarning);
+			this.groupBoxWarning.FlatStyle = System.Windows.Forms.FlatStyle.System;
+			this.groupBoxWarning.Location = new System.Drawing.Point(180, 220);
+			this.groupBoxWarning.Name = "groupBoxWarning";
+			this.groupBoxWarning.Size = new System.Drawing.Size(340, 110);
+			this.groupBoxWarning.TabIndex = 5;
+			this.groupBoxWarning.TabStop = false;
 			// 
 			// btnSysInfo
 			// 
@@ -364,29 +364,29 @@ namespace priviTra
 				"n of it, may result in severe civil and criminal penalties, and will be prosecut" +
 				"ed to the maximum extent possible under the law.";
 			// 
-			// groupBoxc
+			// groupBoxOptions
 			// 
-			this.groupBoxc.Controls.Add(this.chkDisplayFooter);
-			this.groupBoxc.Controls.Add(this.lblTextColourSample);
-			this.groupBoxc.Controls.Add(this.btnColour);
-			this.groupBoxc.Controls.Add(this.btnApply);
-			this.groupBoxc.Controls.Add(this.btnSource);
-			this.groupBoxc.Controls.Add(this.lblAltSourceFile);
-			this.groupBoxc.Controls.Add(this.chkShowSource);
-			this.groupBoxc.Controls.Add(this.txtAltSourceFile);
-			this.groupBoxc.Controls.Add(this.btnDefaults);
-			this.groupBoxc.Controls.Add(this.hScrollOpacity);
-			this.groupBoxc.Controls.Add(this.hScrollSpeed);
-			this.groupBoxc.Controls.Add(this.lblOpacity);
-			this.groupBoxc.Controls.Add(this.lblTextColour);
-			this.groupBoxc.Controls.Add(this.lblScrollSpeed);
-			this.groupBoxc.FlatStyle = System.Windows.Forms.FlatStyle.System;
-			this.groupBoxc.Location = new System.Drawing.Point(5, 5);
-			this.groupBoxc.Name = "groupBoxc";
-			this.groupBoxc.Size = new System.Drawing.Size(170, 325);
-			this.groupBoxc.TabIndex = 6;
-			this.groupBoxc.TabStop = false;
-			this.groupBoxc.Text = " Options ";
+			this.groupBoxOptions.Controls.Add(this.chkDisplayFooter);
+			this.groupBoxOptions.Controls.Add(this.lblTextColourSample);
+			this.groupBoxOptions.Controls.Add(this.btnColour);
+			this.groupBoxOptions.Controls.Add(this.btnApply);
+			this.groupBoxOptions.Controls.Add(this.btnSource);
+			this.groupBoxOptions.Controls.Add(this.lblAltSourceFile);
+			this.groupBoxOptions.Controls.Add(this.chkShowSource);
+			this.groupBoxOptions.Controls.Add(this.txtAltSourceFile);
+			this.groupBoxOptions.Controls.Add(this.btnDefaults);
+			this.groupBoxOptions.Controls.Add(this.hScrollOpacity);
+			this.groupBoxOptions.Controls.Add(this.hScrollSpeed);
+			this.groupBoxOptions.Controls.Add(this.lblOpacity);
+			this.groupBoxOptions.Controls.Add(this.lblTextColour);
+			this.groupBoxOptions.Controls.Add(this.lblScrollSpeed);
+			this.groupBoxOptions.FlatStyle = System.Windows.Forms.FlatStyle.System;
+			this.groupBoxOptions.Location = new System.Drawing.Point(5, 5);
+			this.groupBoxOptions.Name = "groupBoxOptions";
+			this.groupBoxOptions.Size = new System.Drawing.Size(170, 325);
+			this.groupBoxOptions.TabIndex = 6;
+			this.groupBoxOptions.TabStop = false;
+			this.groupBoxOptions.Text = " Options ";
 			// 
 			// chkDisplayFooter
 			// 
@@ -487,9 +487,9 @@ namespace priviTra
 			this.AutoScaleBaseSize = new System.Drawing.Size(5, 13);
 			this.ClientSize = new System.Drawing.Size(524, 336);
 			this.ControlBox = false;
-			this.Controls.Add(this.groupBoxc);
-			this.Controls.Add(this.groupBoxb);
-			this.Controls.Add(this.groupBox);
+			this.Controls.Add(this.groupBoxOptions);
+			this.Controls.Add(this.groupBoxWarning);
+			this.Controls.Add(this.groupBoxAbout);
 			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
 			this.MaximizeBox = false;
 			this.MinimizeBox = false;
@@ -500,9 +500,9 @@ namespace priviTra
 			this.Text = "makersite.example Screensavers [priviTra]";
 			this.TopMost = true;
 			this.Load += new System.EventHandler(this.About_Load);
-			this.groupBox.ResumeLayout(false);
-			this.groupBoxb.ResumeLayout(false);
-			this.groupBoxc.ResumeLayout(false);
+			this.groupBoxAbout.ResumeLayout(false);
+			this.groupBoxWarning.ResumeLayout(false);
+			this.groupBoxOptions.ResumeLayout(false);
 			this.ResumeLayout(false);
 
 		}
