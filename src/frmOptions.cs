@@ -499,7 +499,7 @@ namespace priviTra
 			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
 			this.Text = "makersite.example Screensavers [priviTra]";
 			this.TopMost = true;
-			this.Load += new System.EventHandler(this.About_Load);
+			this.Load += new System.EventHandler(this.frmOptions_Load);
 			this.groupBoxAbout.ResumeLayout(false);
 			this.groupBoxWarning.ResumeLayout(false);
 			this.groupBoxOptions.ResumeLayout(false);
@@ -512,7 +512,7 @@ namespace priviTra
 		/// Image list slots: 0–2 are the browse button's normal, hover and pressed images, and 3–5
 		/// are the same states for the colour button.
 		/// </summary>
-		private void About_Load(object sender, System.EventArgs e)
+		private void frmOptions_Load(object sender, System.EventArgs e)
 		{
 			// Load images
 			this.btnSource.Image = this.imglstbtnSource.Images[0];
