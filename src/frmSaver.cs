@@ -320,8 +320,8 @@ namespace priviTra
 		  //init labels
 		  dynamicLabels = new dynamicLabel(this);
 		  // One label per 16 pixels of screen height, e.g. a 1080 pixel screen gives 67 labels.
-		  int height = this.Bounds.Height / 16;
-		  for(int x=0;x<height;x++)
+		  int labelCount = this.Bounds.Height / 16;
+		  for(int x=0;x<labelCount;x++)
 		  {
 			  dynamicLabels.AddLabel();
 			  dynamicLabels[x].ForeColor = Reg_lblTextColourSample;
